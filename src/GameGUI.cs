@@ -104,6 +104,7 @@ public class GameGUI : MonoBehaviour
         // The counter starts from startingPoints, which Awake has just reset to 9000.
         counter = startingPoints;
         starsWon = 0;
+        createPuzzleFromFile();
     }
 
     public void OnApplicationPause(bool paused)

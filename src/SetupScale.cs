@@ -41,8 +41,7 @@ public class SetupScale : MonoBehaviour
     // Check whether aspect ratios are the same among devices or not.
     public bool isAspectRatioSameWithEditor()
     {
-            // This always reports a match, whatever the device.
-            return true;
+            return aspectRatioTypeInEditorMode == aspectRatioTypeInCurrentDevice;
     }
     
     // Scale the texture

@@ -90,7 +90,7 @@ public class TilesScript : MonoBehaviour {
 						if(mytag.IndexOf("circle")>0) {
 							Instantiate(GameGUI.gameGui.circleEffect,pos1,new Quaternion(0,0,0,0));
 							Instantiate(GameGUI.gameGui.circleEffect,pos2,new Quaternion(0,0,0,0));
-							SoundEffect.Play(Sound.season);
+							SoundEffect.Play(Sound.circle);
 						}
 						GameGUI.selectedtile.renderer.active = false;
 						gameObject.renderer.active = false;

@@ -49,20 +49,22 @@ namespace LanmeZa
 			
 			#region Enumerator Interface Wrap		
 			/// <summary>
-			/// Returns the wrapped enumerator boxed, not a DictionaryEntry.
+			/// Returns the current entry as a DictionaryEntry.
 			/// </summary>
 			public object Current
 			{
 				get{					
-					return CurrentImpl;
+					return Entry;
 				}
 			}
 			
 			/// <summary>
-			/// Reset disposes the wrapped enumerator instead of rewinding it.
+			/// Reset rewinds the wrapped enumerator to the start.
 			/// </summary>
 			public void Reset(){
-				CurrentImpl.Dispose();
+				IEnumerator rewound = CurrentImpl;
+				rewound.Reset();
+				CurrentImpl = (Dictionary<object,object>.Enumerator)rewound;
 			}
 			
 			public object Key
