@@ -127,7 +127,7 @@ public static class Example
 
     public static bool inPlay(GameObject tile)
     {
-        return tile.active && Array.IndexOf(Engine.sceneObjects, tile) >= 0;
+        return tile.active && tile.inScene;
     }
 
     static void print(HashSet<GameObject> before)

@@ -111,7 +111,8 @@ namespace UnityEngine
             Engine.scene.Add(this);
         }
 
-        internal bool inScene { get { return Engine.scene.Contains(this); } }
+        /// <summary>Host side: in the scene, neither destroyed nor kept as a prefab.</summary>
+        public bool inScene { get { return Engine.scene.Contains(this); } }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
