@@ -1,7 +1,7 @@
 // Plays the engine's part for the game's scripts: keeps the prefabs, registers and loads the
 // scenes, runs frames, and turns typed commands into the mouse.
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Example
@@ -14,7 +14,7 @@ public static class Example
     public static void Main(string[] args)
     {
         start(args.Length > 0 ? int.Parse(args[0]) : 1);
-        print(new HashSet<GameObject>(Engine.sceneObjects));
+        print(Engine.sceneObjects);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -32,7 +32,7 @@ public static class Example
                     continue;
                 }
             }
-            HashSet<GameObject> before = new HashSet<GameObject>(Engine.sceneObjects);
+            GameObject[] before = Engine.sceneObjects;
             switch (command)
             {
                 case "click": click(tile); break;
@@ -130,11 +130,16 @@ public static class Example
         return tile.active && tile.inScene;
     }
 
-    static void print(HashSet<GameObject> before)
+    /// <summary>The effects spawned since the snapshot: new objects that still carry Unity's clone suffix.</summary>
+    public static GameObject[] effects(GameObject[] before)
     {
-        foreach (GameObject go in Engine.sceneObjects)
-            if (!before.Contains(go) && go.name.EndsWith("(Clone)"))
-                Console.WriteLine("effect: " + go.name + " at " + go.transform.position);
+        return Engine.sceneObjects.Except(before).Where(go => go.name.EndsWith("(Clone)")).ToArray();
+    }
+
+    static void print(GameObject[] before)
+    {
+        foreach (GameObject go in effects(before))
+            Console.WriteLine("effect: " + go.name + " at " + go.transform.position);
         Console.WriteLine("tiles in play:");
         for (int i = 0; i < GameGUI.puzzletiles; i++)
         {

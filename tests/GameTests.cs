@@ -68,7 +68,7 @@ public class GameTests
         {
             Console.SetOut(console);
         }
-        return (printed.ToString(), Engine.sceneObjects.Except(before).Where(go => go.name.EndsWith("(Clone)")).ToArray());
+        return (printed.ToString(), Example.effects(before));
     }
 
     [Fact]
