@@ -647,8 +647,6 @@ public class GameGUI : MonoBehaviour
             {
                 preProcessPuzzleLine(puzzlelines[i]);
             }
-            maxTileRow = maxTileRow;
-            maxTileColumn = maxTileColumn;
             // These levels get an extra vertical centring offset of 2 or 1 rows.
             if (globalLevel == 45 || globalLevel == 60 || globalLevel == 63 || globalLevel == 64 || globalLevel == 67)
             {
