@@ -241,8 +241,8 @@ public class GameGUI : MonoBehaviour
             ordering1.column = column;
             ordering1.depth = 0;
             cg1.transform.position = new Vector3(
-               0f + -0.196f * (float)(maxTileColumn / 2) + 0.196f * column,
-               -0.2f + -0.196f * (float)(maxTileRow / 2) + 0.196f * row,
+               0f + -0.196f * (maxTileColumn / 2) + 0.196f * column,
+               -0.2f + -0.196f * (maxTileRow / 2) + 0.196f * row,
                -15f);
             if (column == 0)
             {
@@ -599,8 +599,8 @@ public class GameGUI : MonoBehaviour
 				// Each depth layer moves 0.005 up and 0.115 toward the camera, so upper layers sit
 				// visibly on top.
 				GameObject nt = (GameObject)Instantiate(tiles[tile], new Vector3 (
-					0f + -0.196f*(float)(maxTileColumn / 2) + 0.196f*column, 
-					-0.2f + -0.196f*(float)(maxTileRow / 2) + 0.196f*row + 0.005f *depth,
+					0f + -0.196f*(maxTileColumn / 2) + 0.196f*column, 
+					-0.2f + -0.196f*(maxTileRow / 2) + 0.196f*row + 0.005f *depth,
 					-15f + -0.115f*depth), Quaternion.Euler(0,180f,0));
 				nt.SetActive(false);
 				// This strips the "(Clone)" suffix Unity adds. It assumes the prefab name itself
