@@ -48,7 +48,7 @@ public class SetupScale : MonoBehaviour
     public void scaleTheTextureWithScreen()
     {
             // This is the screen aspect, width divided by height. For example, 960x640 gives 1.5.
-            float textureRatio = (float)Screen.width / (float)Screen.height;
+            float screenRatio = (float)Screen.width / Screen.height;
             float ratioLocal = transform.localScale.x/transform.localScale.y; 
             
             float targetAspectRatio = 0f;
@@ -69,11 +69,11 @@ public class SetupScale : MonoBehaviour
             aspectRatioTypeInCurrentDevice = AspectRatioExtended.NAN;
                  // Exact float equality is used, so only screens with exactly 3:2 or 4:3 aspect
                  // are recognised. Any other screen stays NAN, and no scaling happens.
-                 if (textureRatio == 960f / 640f)
+                 if (screenRatio == 960f / 640f)
                 {
                     aspectRatioTypeInCurrentDevice = AspectRatioExtended.iPhones;
                 } 
-                else if (textureRatio == 960f / 720f)
+                else if (screenRatio == 960f / 720f)
                 {
                   aspectRatioTypeInCurrentDevice = AspectRatioExtended.iPad;
                 }
@@ -86,17 +86,17 @@ public class SetupScale : MonoBehaviour
             {
                 // Scaling applies only when the target is wider than the screen. For example,
                 // iPhones mode on an iPad gives 1.5 > 1.333.
-                if (targetAspectRatio > textureRatio)
+                if (targetAspectRatio > screenRatio)
                 {
                     switch(scalingMode)
                     {
                         case ScaleModeExtended.ScaleToFit:
                             // Fit shrinks the height while keeping the width.
-                            transform.localScale = new Vector3(transform.localScale.x, transform.localScale.x * textureRatio / (targetAspectRatio * ratioLocal), transform.localScale.z);
+                            transform.localScale = new Vector3(transform.localScale.x, transform.localScale.x * screenRatio / (targetAspectRatio * ratioLocal), transform.localScale.z);
                             break;
                         case ScaleModeExtended.ScaleToFill:
                             // Fill widens the width while keeping the height.
-                            transform.localScale = new Vector3(transform.localScale.y * (targetAspectRatio * ratioLocal) / textureRatio, transform.localScale.y, transform.localScale.z);
+                            transform.localScale = new Vector3(transform.localScale.y * (targetAspectRatio * ratioLocal) / screenRatio, transform.localScale.y, transform.localScale.z);
                             break;
                         default:
                             break;
