@@ -119,8 +119,7 @@ public class GameGUI : MonoBehaviour
 
     public void collectCrystal(GameObject crystal)
     {
-		Vector3 temppos = crystal.transform.position;
-        Instantiate(crystalCollectEffect, temppos, crystal.transform.rotation);
+        Instantiate(crystalCollectEffect, crystal.transform.position, crystal.transform.rotation);
         crystal.SetActive(false);
     }
 

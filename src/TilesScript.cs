@@ -40,8 +40,7 @@ public class TilesScript : MonoBehaviour {
 			Activate();
 		} else {
 			SoundEffect.Play(Sound.sleeping);
-			Vector3 pos = gameObject.transform.position;
-			Instantiate(GameGUI.gameGui.sleepEffect,pos,new Quaternion(0,0,0,0));
+			Instantiate(GameGUI.gameGui.sleepEffect,gameObject.transform.position,new Quaternion(0,0,0,0));
 		}
     }
 	
