@@ -26,7 +26,7 @@ public class SoundEffect : MonoBehaviour
                 isMute = PlayerPrefs.GetInt("SoundOn", 0) == 1;
                 obj = (GameObject)GameObject.Instantiate(Resources.Load("SoundEffect"));
                 obj.name = "SoundEffect";
-                obj.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
+                obj.transform.localPosition = Vector3.zero;
                 instance = obj.GetComponent<SoundEffect>();
                 instance._audio = obj.GetComponent<AudioSource>();
                 DontDestroyOnLoad(instance.gameObject);

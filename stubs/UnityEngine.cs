@@ -391,6 +391,8 @@ namespace UnityEngine
     {
         public float x, y, z;
 
+        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+
         public Vector3(float x, float y, float z)
         {
             this.x = x;
